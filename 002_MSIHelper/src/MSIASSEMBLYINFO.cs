@@ -1,0 +1,8 @@
+namespace MSIHelper
+{
+	public enum MSIASSEMBLYINFO : int
+	{
+		MSIASSEMBLYINFO_NETASSEMBLY = 0,
+		MSIASSEMBLYINFO_WIN32ASSEMBLY = 1
+	}
+}
