@@ -113,11 +113,11 @@ namespace MSIEditor
 
                         Utility.ColumnTag tag = new ColumnTag(colName);
                         string data = string.Empty;
-                        if(tag.Type == MSIColumnType.String || tag.Type == MSIColumnType.LocalizableString)
+                        if(tag.Type == MSIColumnType.String || tag.Type == MSIColumnType.TemporaryString)
                         {
                             data = record.GetString(1);
                         }
-                        else if(tag.Type == MSIColumnType.Integer || tag.Type == MSIColumnType.LongInteger)
+                        else if(tag.Type == MSIColumnType.Integer || tag.Type == MSIColumnType.TemporaryInteger)
                         {
                             data = record.GetInteger(1).ToString();
                         }
@@ -125,7 +125,7 @@ namespace MSIEditor
                         {
                             data = "[Binary data]";
                         }
-                        else if(tag.Type == MSIColumnType.Object)
+                        else if(tag.Type == MSIColumnType.TemporaryObject)
                         {
                             data = "[Object]";
                         }
@@ -135,7 +135,7 @@ namespace MSIEditor
                     }
                     catch(Exception exception)
                     {
-                        ExceptionHandelling.HandleException(exception, SeverityType.Normal);
+                        ExceptionHandelling.HandleException(exception, SeverityType.ContinueNoMessage);
                     }
 
                     // Each record is freed before the next fetch. After the last row Fetch returns
@@ -147,7 +147,7 @@ namespace MSIEditor
             }
             catch(Exception exception)
             {
-                ExceptionHandelling.HandleException(exception, SeverityType.Normal);
+                ExceptionHandelling.HandleException(exception, SeverityType.ContinueNoMessage);
                 MessageBox.Show(exception.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally

@@ -143,7 +143,7 @@ namespace MSIEditor
             }
             catch(Exception exception)
             {
-                ExceptionHandelling.HandleException(exception, SeverityType.Normal);
+                ExceptionHandelling.HandleException(exception, SeverityType.ContinueNoMessage);
                 MessageBox.Show(exception.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
@@ -213,7 +213,7 @@ namespace MSIEditor
                 }
                 catch(Exception exception)
                 {
-                    ExceptionHandelling.HandleException(exception, SeverityType.Normal);
+                    ExceptionHandelling.HandleException(exception, SeverityType.ContinueNoMessage);
                     fails.Add(lbxTables.CheckedItems[i].Text);
                 }
             }

@@ -129,7 +129,7 @@ namespace MSIEditor
             {
                 // A failure here leaves every control after the failing one at its designer
                 // default.
-                ex.HandleException( SeverityType.Error );
+                ex.HandleException( SeverityType.ContinueMessage );
             }
         }
         private void btnCancel_Click(object sender, EventArgs e)
@@ -237,15 +237,15 @@ namespace MSIEditor
 
                 // Words is rebuilt from the three checkboxes alone. Any other bits in the stored
                 // value are cleared when it is written.
-                SOURCETYPE words = SOURCETYPE.SourceNone;
+                SOURCETYPE words = SOURCETYPE.SOURCETYPE_NONE;
                 if (chkShortFileNames.Checked)
-                    words |= SOURCETYPE.SourceShortNames;
+                    words |= SOURCETYPE.SOURCETYPE_SHORTFILENAMES;
 
                 if (chkAdministrativeImage.Checked)
-                    words |= SOURCETYPE.SourceAdminiatrativeImage;
+                    words |= SOURCETYPE.SOURCETYPE_ADMINIMAGE;
 
                 if (chkCompressed.Checked)
-                    words |= SOURCETYPE.SourceCompressed;
+                    words |= SOURCETYPE.SOURCETYPE_COMPRESSED;
 
                 if (!information.Words.Equals((int)words))
                 {
@@ -296,7 +296,7 @@ namespace MSIEditor
             }
             catch (Exception ex)
             {
-                ex.HandleException( SeverityType.Error );
+                ex.HandleException( SeverityType.ContinueMessage );
                 // On failure the dialog stays open, so the user can correct the input and press OK
                 // again.
                 MessageBox.Show(

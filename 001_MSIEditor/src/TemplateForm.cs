@@ -306,13 +306,13 @@ namespace MSIEditor
                 {
                     if(e.ColumnIndex != i)
                     {
-                        if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.Localized)
+                        if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.TemporaryString)
                         {
                             // String values are single-quoted and integers go in bare. Column
                             // names are quoted with backticks.
                             validationKey += "`" + grdDetails.Columns[i].HeaderText + "` = '" + dataGridViewRow.Cells[i].Value + "' AND "; 
                         }
-                        else if(columnTag.Type == Utility.MSIColumnType.Int || columnTag.Type == Utility.MSIColumnType.Short)
+                        else if(columnTag.Type == Utility.MSIColumnType.Integer || columnTag.Type == Utility.MSIColumnType.TemporaryInteger)
                         {
                             validationKey += "`" + grdDetails.Columns[i].HeaderText + "` = " + dataGridViewRow.Cells[i].Value + " AND "; 
                         }
@@ -342,11 +342,11 @@ namespace MSIEditor
                 Utility.ColumnTag columnTag = grdDetails.Columns[e.ColumnIndex].Tag as Utility.ColumnTag;
                 if(columnTag != null)
                 {
-                    if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.Localized)
+                    if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.TemporaryString)
                     {
                         validationKey = "`" + grdDetails.Columns[e.ColumnIndex].HeaderText + "` = '" + dataGridViewRow.Cells[e.ColumnIndex].Tag + "'";
                     }
-                    else if(columnTag.Type == Utility.MSIColumnType.Int || columnTag.Type == Utility.MSIColumnType.Short)
+                    else if(columnTag.Type == Utility.MSIColumnType.Integer || columnTag.Type == Utility.MSIColumnType.TemporaryInteger)
                     {
                         validationKey = "`" + grdDetails.Columns[e.ColumnIndex].HeaderText + "` = " + dataGridViewRow.Cells[e.ColumnIndex].Tag + "";
                     }          
@@ -373,14 +373,14 @@ namespace MSIEditor
                     record.SetString((e.ColumnIndex + 1), grdDetails[e.ColumnIndex, e.RowIndex].Value.ToString());
                     // Only the first fetched match is rewritten, so rows that share every key
                     // value are not all changed.
-                    view.Modify(MSIHelper.MSIMODIFY.REPLACE, record);
+                    view.Modify(MSIHelper.MSIMODIFY.MSIMODIFY_REPLACE, record);
                     isDirty = true;
                     OnMenuRefreshRequested();
                 }
             }
             catch(Exception exception)
             { 
-                Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.Debug);
+                Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.ContinueNoMessage);
                 // On failure the cell goes back to the value it had before the edit.
                 grdDetails[e.ColumnIndex, e.RowIndex].Value = grdDetails[e.ColumnIndex, e.RowIndex].Tag;
                 if(view != null)
@@ -454,7 +454,7 @@ namespace MSIEditor
                 }
                 catch(Exception exception)
                 {
-                    Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.Debug);
+                    Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.ContinueNoMessage);
                     MessageBox.Show("Table export failed.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
@@ -535,7 +535,7 @@ namespace MSIEditor
             }
             catch(Exception e)
             {
-                Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.Debug);
+                Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.ContinueNoMessage);
                 MessageBox.Show(e.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             isDirty = false;
@@ -550,7 +550,7 @@ namespace MSIEditor
             {
                 // The database is opened transacted, so table edits, drops and imports stay
                 // pending until Commit in SaveRecord.
-                database = new MSIHelper.Database(fileName, MSIHelper.MSIDBOPEN.TRANSACTED);
+                database = new MSIHelper.Database(fileName, MSIHelper.MSIDBOPEN.MSIDBOPEN_TRANSACT);
                 string query = "SELECT Name FROM _Tables";
                 view = database.OpenView(query);
                 view.Execute();
@@ -567,7 +567,7 @@ namespace MSIEditor
             }
             catch(Exception e)
             {
-                Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.Debug);
+                Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.ContinueNoMessage);
                 MessageBox.Show(e.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
@@ -611,7 +611,7 @@ namespace MSIEditor
             }
             catch(Exception e)
             {
-                Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.Debug);
+                Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.ContinueNoMessage);
                 MessageBox.Show(e.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
@@ -645,7 +645,7 @@ namespace MSIEditor
             }
             catch(Exception exception)
             {
-                Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.Debug);
+                Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.ContinueNoMessage);
             }
             finally
             {
@@ -707,7 +707,7 @@ namespace MSIEditor
                             // Column types come from the open view. Tags are set only while
                             // reading the first row, so a table with no rows leaves every column
                             // untagged.
-                            MSIHelper.Record cinfoRecord = view[MSIHelper.MSICOLINFO.TYPES];
+                            MSIHelper.Record cinfoRecord = view[MSIHelper.MSICOLINFO.MSICOLINFO_TYPES];
                             string type = cinfoRecord.GetString(i + 1);
                             cinfoRecord.ClearData();
                             cinfoRecord.Dispose();
@@ -717,11 +717,11 @@ namespace MSIEditor
                             {
                                 grdDetails.Columns[i].Tag = columntag;
                             }
-                            if(columntag.Type == Utility.MSIColumnType.String || columntag.Type == Utility.MSIColumnType.Localized)
+                            if(columntag.Type == Utility.MSIColumnType.String || columntag.Type == Utility.MSIColumnType.TemporaryString)
                             {
                                 grdDetails.Rows[row].Cells[i].Value = record.GetString(i + 1);
                             }
-                            else if(columntag.Type == Utility.MSIColumnType.Int || columntag.Type == Utility.MSIColumnType.Short)
+                            else if(columntag.Type == Utility.MSIColumnType.Integer || columntag.Type == Utility.MSIColumnType.TemporaryInteger)
                             {
                                 grdDetails.Rows[row].Cells[i].Value = record.GetInteger(i + 1);
                             }
@@ -735,7 +735,7 @@ namespace MSIEditor
                                 grdDetails.Rows[row].Cells[i].Tag = data;
                                 grdDetails.Rows[row].Cells[i].ReadOnly = true;
                             }
-                            else if(columntag.Type == Utility.MSIColumnType.Object)
+                            else if(columntag.Type == Utility.MSIColumnType.TemporaryObject)
                             {
                                 byte[] data = record.GetStream(i + 1);
                                 grdDetails.Rows[row].Cells[i].Value = "[Object]";
@@ -745,7 +745,7 @@ namespace MSIEditor
                         }
                         catch(Exception exc)
                         {
-                            Utility.ExceptionHandelling.HandleException(exc, Utility.SeverityType.Debug);
+                            Utility.ExceptionHandelling.HandleException(exc, Utility.SeverityType.ContinueNoMessage);
                             // A cell whose value cannot be read shows the binary placeholder
                             // instead of aborting the whole table.
                             grdDetails.Rows[row].Cells[i].Value = "[Binary data]";
@@ -762,7 +762,7 @@ namespace MSIEditor
             }
             catch(Exception e)
             {
-                Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.Debug);
+                Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.ContinueNoMessage);
                 MessageBox.Show(e.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
@@ -947,7 +947,7 @@ namespace MSIEditor
                 }
                 catch(Exception exception)
                 {
-                    Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.Debug);
+                    Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.ContinueNoMessage);
                     if(view != null)
                     {
                         string error = view.GetError();
@@ -1030,7 +1030,7 @@ namespace MSIEditor
                 }
                 catch(Exception exception)
                 {
-                    Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.Debug);
+                    Utility.ExceptionHandelling.HandleException(exception, Utility.SeverityType.ContinueNoMessage);
                     MessageBox.Show("Table import failed.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }

@@ -20,7 +20,7 @@ namespace MSIEditor.Utility
         /// </summary>
         /// <param name="ex"> Exception</param>
         /// <param name="type">Severity(should we stop/continue the application)</param>
-        public static void HandleException(Exception ex, SeverityType type)
+        public static void HandleException(this Exception ex, SeverityType type = SeverityType.ContinueNoMessage)
         {
             switch (type)
             {
