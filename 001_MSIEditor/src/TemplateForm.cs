@@ -635,11 +635,14 @@ namespace MSIEditor
             try
             {
                 file = new StreamReader(name);
+                // The first two lines of an .idt file hold the column names and types.
+                file.ReadLine();
+                file.ReadLine();
                 string line = file.ReadLine();
                 if(!string.IsNullOrEmpty(line))
                 {
-                    // The table name is the first tab-separated field of the file's first line. An
-                    // unreadable or empty file gives an empty string.
+                    // The table name is the first tab-separated field of the file's third line. An
+                    // unreadable or short file gives an empty string.
                     return line.Split('\t')[0];
                 }
             }

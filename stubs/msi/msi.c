@@ -341,91 +341,84 @@ static gboolean set_param(LibmsiRecord *params, unsigned i, LibmsiRecord *rec, u
 }
 
 /* MSIMODIFY_REPLACE: the row the record was fetched as, found by its primary key values, takes
-   the record's values; streams stay as they are. */
+   the record's values; streams stay as they are. libmsi updates no key column, so a row whose
+   key changes is inserted anew and the old one deleted. */
 static unsigned replace(object *v, object *r)
 {
     GError *error = NULL;
     LibmsiRecord *names = libmsi_query_get_column_info(v->query, LIBMSI_COL_INFO_NAMES, NULL);
     LibmsiRecord *types = libmsi_query_get_column_info(v->query, LIBMSI_COL_INFO_TYPES, NULL);
     LibmsiRecord *keys = v->table ? libmsi_database_get_primary_keys(v->db, v->table, NULL) : NULL;
-    LibmsiRecord *params = NULL;
+    LibmsiRecord *insert = NULL, *update = NULL, *old = NULL;
     GString *set = g_string_new(NULL), *where = g_string_new(NULL);
     GString *columns = g_string_new(NULL), *values = g_string_new(NULL);
-    unsigned i, k, count, nkeys, nset = 0, nparams = 0, key_changed = 0, bad = 0;
+    unsigned i, k, count, nkeys, ninsert = 0, nupdate = 0, key_changed = 0, bad = 0;
+    unsigned key_of[33] = { 0 }; /* column -> its place among the keys, 0 for no key */
     unsigned code = ERROR_FUNCTION_FAILED;
-    unsigned key_field[32];
     char *sql;
 
     if (!names || !types || !keys)
         goto done;
-    count = libmsi_record_get_field_count(names);
+    count = MIN(libmsi_record_get_field_count(names), 32);
     nkeys = libmsi_record_get_field_count(keys);
-    if (nkeys > G_N_ELEMENTS(key_field))
-        goto done;
     for (k = 1; k <= nkeys; k++) {
         char *key = libmsi_record_get_string(keys, k);
-        key_field[k - 1] = 0;
         for (i = 1; i <= count; i++) {
             char *name = libmsi_record_get_string(names, i);
             if (!strcmp(name, key))
-                key_field[k - 1] = i;
+                key_of[i] = k;
             g_free(name);
         }
+        g_string_append_printf(where, "%s`%s` = ?", k > 1 ? " AND " : "", key);
         g_free(key);
-        if (!key_field[k - 1])
-            goto done; /* a key column that the view lacks: the row cannot be found */
     }
-    params = libmsi_record_new(count + nkeys);
+    insert = libmsi_record_new(count);
+    update = libmsi_record_new(count + nkeys);
+    old = libmsi_record_new(nkeys);
     for (i = 1; i <= count; i++) {
         char *name = libmsi_record_get_string(names, i), *type = libmsi_record_get_string(types, i);
-        char *now = libmsi_record_get_string(r->rec, i), *before = libmsi_record_get_string(r->fetched, i);
-        gboolean stream = g_ascii_tolower(type[0]) == 'v' || g_ascii_tolower(type[0]) == 'o';
-        for (k = 0; k < nkeys; k++)
-            if (key_field[k] == i && strcmp(now, before))
-                key_changed = 1;
-        if (!stream) {
-            if (!set_param(params, ++nset, r->rec, i, type))
-                bad = 1;
-            g_string_append_printf(set, "%s`%s` = ?", nset > 1 ? ", " : "", name);
-            g_string_append_printf(columns, "%s`%s`", nset > 1 ? ", " : "", name);
-            g_string_append_printf(values, "%s?", nset > 1 ? ", " : "");
+        if (key_of[i]) {
+            char *now = libmsi_record_get_string(r->rec, i), *before = libmsi_record_get_string(r->fetched, i);
+            key_changed |= strcmp(now, before) != 0;
+            set_param(old, key_of[i], r->fetched, i, type);
+            g_free(now);
+            g_free(before);
+            nkeys--;
+        }
+        if (g_ascii_tolower(type[0]) != 'v' && g_ascii_tolower(type[0]) != 'o') {
+            bad |= !set_param(insert, ++ninsert, r->rec, i, type);
+            g_string_append_printf(columns, "%s`%s`", ninsert > 1 ? ", " : "", name);
+            g_string_append_printf(values, "%s?", ninsert > 1 ? ", " : "");
+            if (!key_of[i]) {
+                set_param(update, ++nupdate, r->rec, i, type);
+                g_string_append_printf(set, "%s`%s` = ?", nupdate > 1 ? ", " : "", name);
+            }
         }
         g_free(name);
         g_free(type);
-        g_free(now);
-        g_free(before);
     }
+    if (nkeys) /* a key column that the view lacks: the row cannot be found */
+        goto done;
     if (bad) {
         code = ERROR_INVALID_DATA;
         goto done;
     }
-    nparams = nset;
-    for (k = 0; k < nkeys; k++) {
-        char *key = libmsi_record_get_string(keys, k + 1);
-        char *type = libmsi_record_get_string(types, key_field[k]);
-        set_param(params, ++nparams, r->fetched, key_field[k], type);
-        g_string_append_printf(where, "%s`%s` = ?", k ? " AND " : "", key);
-        g_free(key);
-        g_free(type);
-    }
     if (!key_changed) {
+        for (i = 1; i <= count; i++)
+            if (key_of[i]) {
+                char *type = libmsi_record_get_string(types, i);
+                set_param(update, nupdate + key_of[i], r->fetched, i, type);
+                g_free(type);
+            }
         sql = g_strdup_printf("UPDATE `%s` SET %s WHERE %s", v->table, set->str, where->str);
-        code = result(run(v->db, sql, params, &error), &error);
+        code = nupdate ? result(run(v->db, sql, update, &error), &error) : ERROR_SUCCESS;
     } else {
-        /* libmsi updates no key column: the new row goes in first, then the old one goes. */
-        LibmsiRecord *old = libmsi_record_new(nkeys);
-        for (k = 1; k <= nkeys; k++) {
-            char *type = libmsi_record_get_string(types, key_field[k - 1]);
-            set_param(old, k, r->fetched, key_field[k - 1], type);
-            g_free(type);
-        }
         sql = g_strdup_printf("INSERT INTO `%s` (%s) VALUES (%s)", v->table, columns->str, values->str);
-        code = result(run(v->db, sql, params, &error), &error);
+        code = result(run(v->db, sql, insert, &error), &error);
         g_free(sql);
         sql = g_strdup_printf("DELETE FROM `%s` WHERE %s", v->table, where->str);
         if (code == ERROR_SUCCESS)
             code = result(run(v->db, sql, old, &error), &error);
-        g_object_unref(old);
     }
     g_free(sql);
     if (code == ERROR_SUCCESS) {
@@ -441,7 +434,9 @@ done:
     if (names) g_object_unref(names);
     if (types) g_object_unref(types);
     if (keys) g_object_unref(keys);
-    if (params) g_object_unref(params);
+    if (insert) g_object_unref(insert);
+    if (update) g_object_unref(update);
+    if (old) g_object_unref(old);
     return code;
 }
 

@@ -1,0 +1,196 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MSIHelper;
+using Xunit;
+
+namespace MSIEditor.Tests
+{
+    public class TemplateFormTests
+    {
+        private readonly string folder = Packages.NewFolder();
+        private readonly string package;
+
+        public TemplateFormTests()
+        {
+            package = Packages.Standard(folder);
+        }
+
+        private static TemplateForm Open(string path)
+        {
+            var form = new TemplateForm(path);
+            Assert.True(form.Success);
+            form.Show();
+            return form;
+        }
+
+        private static DataGridView Tables(TemplateForm form) => Ui.Get<DataGridView>(form, "grdNavigate");
+
+        private static DataGridView Details(TemplateForm form) => Ui.Get<DataGridView>(form, "grdDetails");
+
+        private static string[] TableNames(TemplateForm form) => Tables(form).Rows.Cast<DataGridViewRow>().Select(r => (string) r.Cells[0].Value).ToArray();
+
+        /// <summary>
+        /// Clicks a table in the list: the window loads the one under the mouse pointer.
+        /// </summary>
+        private static void ClickTable(TemplateForm form, string table)
+        {
+            DataGridView grid = Tables(form);
+            int row = System.Array.IndexOf(TableNames(form), table);
+            Rectangle cell = grid.GetCellDisplayRectangle(0, row, false);
+            Cursor.Position = grid.PointToScreen(new Point(cell.X + 5, cell.Y + 5));
+            grid.CurrentCell = grid[0, row];
+        }
+
+        private static void EditCell(TemplateForm form, int column, int row, string text)
+        {
+            DataGridView grid = Details(form);
+            grid.CurrentCell = grid[column, row];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
+        /// <summary>
+        /// The first field of the first row that sql finds in the file as it is on disk.
+        /// </summary>
+        private static string ReadFile(string path, string sql)
+        {
+            using(var database = new Database(path, MSIDBOPEN.MSIDBOPEN_READONLY))
+            using(var view = database.OpenView(sql))
+            {
+                view.Execute();
+                MSIHelper.Record record = view.Fetch();
+                return record == null ? null : record.GetString(1);
+            }
+        }
+
+        [Fact]
+        public void ClickingATableShowsItsColumnsAndRows()
+        {
+            Ui.Run(ui =>
+            {
+                TemplateForm form = Open(package);
+                ClickTable(form, "Number");
+                DataGridView details = Details(form);
+                Assert.Equal(new[] { "Id", "Count", "Note" }, details.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                Assert.Equal(new object[] { "first", 5, "one" }, details.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+
+                ClickTable(form, "Binary");
+                Assert.Equal(new object[] { "Logo", "[Binary data]" }, details.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+                Assert.Equal(new byte[] { 1, 2, 3, 4 }, details.Rows[0].Cells[1].Tag);
+            });
+        }
+
+        [Fact]
+        public void AnEditedCellIsWrittenToItsRowAndSaved()
+        {
+            Ui.Run(ui =>
+            {
+                TemplateForm form = Open(package);
+                ClickTable(form, "Number");
+                EditCell(form, 2, 1, "deux");
+                Assert.True(form.IsDirty);
+                Assert.Equal("one", ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Id` = 'first'"));
+
+                form.SaveRecord();
+                Assert.Equal("Information saved successfully.", ui.Messages[0]);
+                Assert.False(form.IsDirty);
+                Assert.Equal("deux", ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Id` = 'second'"));
+                Assert.Equal("one", ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Id` = 'first'"));
+
+                // A new key value moves the row, which keeps its other values.
+                EditCell(form, 0, 0, "third");
+                form.SaveRecord();
+                Assert.Equal("one", ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Id` = 'third'"));
+                Assert.Null(ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Id` = 'first'"));
+            });
+        }
+
+        [Fact]
+        public void AFailingEditPutsTheOldValueBackAndShowsTheError()
+        {
+            Ui.Run(ui =>
+            {
+                TemplateForm form = Open(package);
+                ClickTable(form, "Number");
+                EditCell(form, 0, 0, "second");
+                Assert.Equal("first", Details(form)[0, 0].Value);
+                Assert.Equal("The function failed.", Assert.Single(ui.Messages));
+                Assert.False(form.IsDirty);
+            });
+        }
+
+        [Fact]
+        public void DeleteTableAsksThenDropsTheTable()
+        {
+            Ui.Run(ui =>
+            {
+                TemplateForm form = Open(package);
+                ClickTable(form, "Dialog");
+                ui.Answer(DialogResult.No);
+                form.DeleteTable();
+                Assert.Contains("Dialog", TableNames(form));
+
+                ui.Answer(DialogResult.Yes);
+                Ui.Click(form, "mnuDeleteTable");
+                Assert.Equal(new[] { "Property", "Number", "Binary" }, TableNames(form));
+                Assert.True(form.IsDirty);
+            });
+        }
+
+        [Fact]
+        public void ExportTableWritesTheSelectedTable()
+        {
+            string file = Path.Combine(folder, "out", "Number.idt");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            Ui.Run(ui =>
+            {
+                TemplateForm form = Open(package);
+                ClickTable(form, "Number");
+                ui.Answer(file);
+                Ui.Click(form, "mnuExportTable");
+                Assert.Equal("Table exported successfully.", Assert.Single(ui.Messages));
+            });
+            Assert.Equal(new[] { "Id\tCount\tNote", "s20\tI2\tS40", "Number\tId" }, File.ReadAllLines(file).Take(3));
+        }
+
+        [Fact]
+        public void ImportAddsTheTableAndSelectsIt()
+        {
+            Packages.WriteTables(folder, "Extra\nKey\tLabel\ns10\tS20\nExtra\tKey\nk1\tfirst");
+            Ui.Run(ui =>
+            {
+                TemplateForm form = Open(package);
+                ui.Answer(Path.Combine(folder, "Extra.idt"));
+                form.Import();
+                Assert.Contains("Extra", TableNames(form));
+                Assert.Equal("Extra", Tables(form).SelectedCells[0].Value);
+                Assert.Equal(new object[] { "k1", "first" }, Details(form).Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+                Assert.True(form.IsDirty);
+            });
+        }
+
+        [Fact]
+        public void ClosingWithChangesAsksToSave()
+        {
+            Ui.Run(ui =>
+            {
+                TemplateForm form = Open(package);
+                ui.Answer(DialogResult.Yes);
+                form.DeleteTable();
+
+                ui.Answer(DialogResult.Cancel);
+                form.Close();
+                Assert.True(form.Visible);
+                Assert.True(form.IsDirty);
+
+                ui.Answer(DialogResult.No);
+                form.Close();
+                Assert.False(form.Visible);
+            });
+            Assert.Equal("Property", ReadFile(package, "SELECT `Name` FROM `_Tables` WHERE `Name` = 'Property'"));
+        }
+    }
+}
