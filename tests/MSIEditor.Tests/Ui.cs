@@ -19,6 +19,7 @@ namespace MSIEditor.Tests
         public readonly List<string> Messages = new List<string>();
         private readonly Queue<object> answers = new Queue<object>();
         private readonly HashSet<Form> seen = new HashSet<Form>();
+        private Exception failure;
 
         /// <summary>
         /// A DialogResult for the next message box, a path for the next file dialog, or an
@@ -44,6 +45,7 @@ namespace MSIEditor.Tests
                 catch(Exception ex) { failure = ex; }
                 finally
                 {
+                    failure = ui.failure ?? failure;
                     timer.Dispose();
                     foreach(Form form in Application.OpenForms.Cast<Form>().ToList())
                         form.Dispose();
@@ -74,13 +76,32 @@ namespace MSIEditor.Tests
                 {
                     object dialog = Get(form, "owner");
                     ((ComboBox) Get(dialog, "fileNameComboBox")).Text = (string) answers.Dequeue();
-                    ((Button) Get(dialog, "openSaveButton")).PerformClick();
+                    Later(form, () => ((Button) Get(dialog, "openSaveButton")).PerformClick());
                 }
                 else if(answer is Action<Form>)
                 {
-                    ((Action<Form>) answers.Dequeue())(form);
+                    answers.Dequeue();
+                    Later(form, () => ((Action<Form>) answer)(form));
+                }
+                else
+                {
+                    failure = failure ?? new Exception("No answer for " + form.Text);
+                    form.DialogResult = DialogResult.Cancel;
                 }
             }
+        }
+
+        /// <summary>
+        /// Runs action from the form's message queue, outside the timer, so that the timer can
+        /// answer the windows it opens in turn.
+        /// </summary>
+        private void Later(Form form, Action action)
+        {
+            form.BeginInvoke((MethodInvoker) delegate
+            {
+                try { action(); }
+                catch(Exception ex) { failure = failure ?? ex; form.DialogResult = DialogResult.Cancel; }
+            });
         }
 
         /// <summary>
