@@ -45,5 +45,56 @@ namespace MSIEditor.Tests
                 Assert.Contains("Windows Installer error", Assert.Single(ui.Messages));
             });
         }
+    
+        private static TemplateForm OpenChild(Ui ui, StartupForm main, string package)
+        {
+            ui.Answer(package);
+            Ui.Click(main, "mnuOpen");
+            return (TemplateForm) main.ActiveMdiChild;
+        }
+
+        [Fact]
+        public void EditMenuCopiesTheSelectedCellOfTheActiveWindow()
+        {
+            string package = Packages.Standard(Packages.NewFolder());
+            Ui.Run(ui =>
+            {
+                var main = new StartupForm();
+                main.Show();
+                TemplateForm child = OpenChild(ui, main, package);
+                DataGridView details = Ui.Get<DataGridView>(child, "grdDetails");
+                details.CurrentCell = details[1, 1];
+                Ui.Get<ToolStripMenuItem>(main, "mnuEdit").ShowDropDown();
+                Assert.True(Ui.Get<ToolStripMenuItem>(main, "mnuCopy").Enabled);
+                Assert.False(Ui.Get<ToolStripMenuItem>(main, "mnuPaste").Enabled);
+                Ui.Click(main, "mnuCopy");
+                Assert.Equal("1.0", Clipboard.GetText());
+            });
+        }
+
+        [Fact]
+        public void ExitAsksEachChangedWindowAndCancelKeepsItOpen()
+        {
+            string package = Packages.Standard(Packages.NewFolder());
+            Ui.Run(ui =>
+            {
+                var main = new StartupForm();
+                main.Show();
+                TemplateForm child = OpenChild(ui, main, package);
+                ui.Answer(DialogResult.Yes);
+                Ui.Click(main, "mnuDeleteTable");
+                Assert.True(Ui.Get<ToolStripMenuItem>(main, "mnuSave").Enabled);
+
+                ui.Answer(DialogResult.Cancel);
+                Ui.Click(main, "mnuExit");
+                Assert.True(main.Visible);
+                Assert.Same(child, main.ActiveMdiChild);
+
+                ui.Answer(DialogResult.No);
+                Ui.Click(main, "mnuExit");
+                Assert.False(main.Visible);
+                Assert.Equal(new[] { "Are you sure you want to delete table 'Property'.", "Do you want to save record?", "Do you want to save record?" }, ui.Messages);
+            });
+        }
     }
 }
