@@ -183,6 +183,12 @@ namespace MSIEditor
             {
                 preview.Dispose();
                 preview = null;
+                // No dialog is shown now, so every node can be shown again.
+                for(int i=0; i<tvwList.Nodes.Count; i++)
+                {
+                    tvwList.Nodes[i].Tag = false;
+                }
+                RefreasButtons();
             }
         }
 

@@ -154,6 +154,8 @@ namespace MSIEditor.Tests
                     Assert.True(Ui.Get<Button>(dialog, "btnHide").Enabled);
                     Ui.Click(dialog, "btnHide");
                     Assert.Null(Ui.Get(dialog, "preview"));
+                    Assert.True(Ui.Get<Button>(dialog, "btnView").Enabled);
+                    Assert.False(Ui.Get<Button>(dialog, "btnHide").Enabled);
                     Ui.Click(dialog, "btnCancel");
                 }));
                 form.ShowDialogForm();

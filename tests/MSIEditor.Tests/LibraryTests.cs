@@ -30,6 +30,31 @@ namespace MSIEditor.Tests
         }
 
         [Fact]
+        public void AnExportedTableImportsIntoANewDatabase()
+        {
+            string folder = Packages.NewFolder();
+            string created = Path.Combine(folder, "new.msi");
+            using(var source = new Database(Packages.Standard(folder), MSIDBOPEN.MSIDBOPEN_READONLY))
+                source.Export("Number", folder, "Number.out");
+            using(var database = new Database(created, MSIDBOPEN.MSIDBOPEN_CREATE))
+            {
+                database.Import(folder, "Number.out");
+                database.Commit();
+            }
+            using(var database = new Database(created, MSIDBOPEN.MSIDBOPEN_READONLY))
+            using(var view = database.OpenView("SELECT `Id`, `Count` FROM `Number` ORDER BY `Count`"))
+            {
+                view.Execute();
+                MSIHelper.Record first = view.Fetch();
+                Assert.Equal("first", first.GetString(1));
+                Assert.Equal(5, first.GetInteger(2));
+                Assert.Equal("I2", view[MSICOLINFO.MSICOLINFO_TYPES].GetString(2));
+                Assert.Equal("second", view.Fetch().GetString(1));
+                Assert.Null(view.Fetch());
+            }
+        }
+
+        [Fact]
         public void ErrorsAreLoggedBesideTheProgramByTheirSeverity()
         {
             string log = Path.Combine(Application.StartupPath, "LogFile.log");
