@@ -11,22 +11,8 @@ namespace MSIEditor.Tests
     /// The dialogs an open window starts: export tables, summary information, dialog preview and
     /// ICE check.
     /// </summary>
-    public class DialogTests
+    public class DialogTests : WindowTests
     {
-        private readonly string folder = Packages.NewFolder();
-        private readonly string package;
-
-        public DialogTests()
-        {
-            package = Packages.Standard(folder);
-        }
-
-        private static TemplateForm Open(string path)
-        {
-            var form = new TemplateForm(path);
-            form.Show();
-            return form;
-        }
 
         /// <summary>
         /// Sets up the export dialog with set, presses OK and closes it if it stays open.

@@ -7,23 +7,30 @@ using Xunit;
 
 namespace MSIEditor.Tests
 {
-    public class TemplateFormTests
+    /// <summary>
+    /// Tests on a window opened on a fresh standard package.
+    /// </summary>
+    public abstract class WindowTests
     {
-        private readonly string folder = Packages.NewFolder();
-        private readonly string package;
+        protected readonly string folder = Packages.NewFolder();
+        protected readonly string package;
 
-        public TemplateFormTests()
+        protected WindowTests()
         {
             package = Packages.Standard(folder);
         }
 
-        private static TemplateForm Open(string path)
+        protected static TemplateForm Open(string path)
         {
             var form = new TemplateForm(path);
             Assert.True(form.Success);
             form.Show();
             return form;
         }
+    }
+
+    public class TemplateFormTests : WindowTests
+    {
 
         private static DataGridView Tables(TemplateForm form) => Ui.Get<DataGridView>(form, "grdNavigate");
 
