@@ -199,6 +199,11 @@ namespace MSIEditor
             RefreshMenus();
         }
 
+        private void templateForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            RefreshMenus();
+        }
+
         private void mnu_DropDownOpening(object sender, EventArgs e)
         {
             // The Can... properties follow the grids' selection and editing, which raise no event.
@@ -217,6 +222,7 @@ namespace MSIEditor
                 {
                     templateForm.MdiParent = this;
                     templateForm.MenuRefreshRequested += new EventHandler(this.templateForm_MenuRefreshRequested);
+                    templateForm.FormClosed += new FormClosedEventHandler(this.templateForm_FormClosed);
                     templateForm.Show();
                 }
                 else

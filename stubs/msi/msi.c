@@ -740,7 +740,7 @@ unsigned MsiDoAction(uintptr_t session, const char *action)
     if (!o)
         return ERROR_INVALID_HANDLE;
     /* An action is known when a table of the session has it in an Action column. */
-    tables = libmsi_query_new(o->db, "SELECT `Name` FROM `_Tables`", NULL);
+    tables = libmsi_query_new(o->db, "SELECT `Table` FROM `_Columns` WHERE `Name` = 'Action'", NULL);
     if (tables && libmsi_query_execute(tables, NULL, NULL)) {
         while (!found && (row = libmsi_query_fetch(tables, NULL))) {
             char *table = libmsi_record_get_string(row, 1);

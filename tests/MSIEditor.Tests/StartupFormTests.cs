@@ -69,6 +69,10 @@ namespace MSIEditor.Tests
                 Assert.False(Ui.Get<ToolStripMenuItem>(main, "mnuPaste").Enabled);
                 Ui.Click(main, "mnuCopy");
                 Assert.Equal("1.0", Clipboard.GetText());
+
+                Ui.Click(main, "mnuClose");
+                Assert.Empty(main.MdiChildren);
+                Assert.False(Ui.Get<ToolStripMenuItem>(main, "mnuEdit").Enabled);
             });
         }
 
