@@ -132,7 +132,8 @@ unsigned MsiCloseHandle(uintptr_t handle)
 
 unsigned MsiOpenDatabase(const char *path, const char *persist, uintptr_t *handle)
 {
-    /* The predefined modes come as small integers in place of the output path. */
+    /* The predefined modes come as small integers in place of the output path; an output path
+       is not taken here. */
     static const unsigned flags[] = { LIBMSI_DB_FLAGS_READONLY, LIBMSI_DB_FLAGS_TRANSACT, 0,
                                       LIBMSI_DB_FLAGS_CREATE | LIBMSI_DB_FLAGS_TRANSACT,
                                       LIBMSI_DB_FLAGS_CREATE };
@@ -140,12 +141,9 @@ unsigned MsiOpenDatabase(const char *path, const char *persist, uintptr_t *handl
     GError *error = NULL;
     LibmsiDatabase *db;
     *handle = 0;
-    if (mode < G_N_ELEMENTS(flags))
-        db = libmsi_database_new(path, flags[mode], NULL, &error);
-    else if (mode < 0x10000)
+    if (mode >= G_N_ELEMENTS(flags))
         return ERROR_CALL_NOT_IMPLEMENTED;
-    else
-        db = libmsi_database_new(path, LIBMSI_DB_FLAGS_TRANSACT, persist, &error);
+    db = libmsi_database_new(path, flags[mode], NULL, &error);
     if (!db) {
         unsigned code = error && error->domain == LIBMSI_RESULT_ERROR ? result(FALSE, &error) : ERROR_OPEN_FAILED;
         g_clear_error(&error);
@@ -554,10 +552,6 @@ unsigned MsiRecordReadStream(uintptr_t record, unsigned field, char *buffer, int
     RECORD_OR(ERROR_INVALID_HANDLE);
     if (!(stream = libmsi_record_get_stream(o->rec, field)))
         return ERROR_INVALID_DATATYPE;
-    if (!buffer) {
-        *length = stream_size(stream);
-        return ERROR_SUCCESS;
-    }
     g_input_stream_read_all(stream, buffer, *length, &read, NULL, NULL);
     *length = read;
     return ERROR_SUCCESS;
@@ -572,25 +566,19 @@ unsigned MsiRecordClearData(uintptr_t record)
 
 /* Summary information */
 
+/* Opens the summary information of an open database; a path alone is not taken here. */
 unsigned MsiGetSummaryInformation(uintptr_t database, const char *path, unsigned count, uintptr_t *handle)
 {
     GError *error = NULL;
-    LibmsiDatabase *db = database ? get_db(database) : NULL;
+    LibmsiDatabase *db = get_db(database);
     LibmsiSummaryInfo *si;
     *handle = 0;
-    if (database && !db)
+    if (!db)
         return ERROR_INVALID_HANDLE;
-    if (!db && !(db = libmsi_database_new(path, count ? LIBMSI_DB_FLAGS_TRANSACT : LIBMSI_DB_FLAGS_READONLY, NULL, &error)))
+    if (!(si = libmsi_summary_info_new(db, count, &error)))
         return result(FALSE, &error);
-    else if (database)
-        g_object_ref(db);
-    if (!(si = libmsi_summary_info_new(db, count, &error))) {
-        g_object_unref(db);
-        return result(FALSE, &error);
-    }
     *handle = new_handle(SUMMARY, db);
     get(*handle, SUMMARY)->si = si;
-    g_object_unref(db);
     return ERROR_SUCCESS;
 }
 
