@@ -104,7 +104,7 @@ namespace MSIEditor
                 this.mnuDelete});
             this.mnuEdit.Name = "mnuEdit";
             this.mnuEdit.Text = "&Edit";
-            this.mnuEdit.DropDownOpening += new EventHandler(this.mnu_DropDownOpening);
+            this.mnuEdit.DropDownOpening += new EventHandler(this.menus_RefreshRequested);
             this.mnuCut.Name = "mnuCut";
             this.mnuCut.Text = "Cu&t";
             this.mnuCut.Click += new EventHandler(this.mnuCut_Click);
@@ -126,7 +126,7 @@ namespace MSIEditor
                 this.mnuImportTable});
             this.mnuTable.Name = "mnuTable";
             this.mnuTable.Text = "&Table";
-            this.mnuTable.DropDownOpening += new EventHandler(this.mnu_DropDownOpening);
+            this.mnuTable.DropDownOpening += new EventHandler(this.menus_RefreshRequested);
             this.mnuDeleteTable.Name = "mnuDeleteTable";
             this.mnuDeleteTable.Text = "&Delete table";
             this.mnuDeleteTable.Click += new EventHandler(this.mnuDeleteTable_Click);
@@ -163,7 +163,7 @@ namespace MSIEditor
             this.MainMenuStrip = this.mnuMain;
             this.Name = "StartupForm";
             this.Text = "Easy MSI Editor";
-            this.MdiChildActivate += new EventHandler(this.StartupForm_MdiChildActivate);
+            this.MdiChildActivate += new EventHandler(this.menus_RefreshRequested);
             this.mnuMain.ResumeLayout(false);
             this.mnuMain.PerformLayout();
             this.ResumeLayout(false);
@@ -189,24 +189,13 @@ namespace MSIEditor
             mnuTools.Enabled = open;
         }
 
-        private void StartupForm_MdiChildActivate(object sender, EventArgs e)
+        /// <summary>
+        /// Serves a window's activation, its MenuRefreshRequested and its closing, and the opening
+        /// of the Edit and Table menus, whose Can... properties follow the grids' selection and
+        /// editing without an event.
+        /// </summary>
+        private void menus_RefreshRequested(object sender, EventArgs e)
         {
-            RefreshMenus();
-        }
-
-        private void templateForm_MenuRefreshRequested(object sender, EventArgs e)
-        {
-            RefreshMenus();
-        }
-
-        private void templateForm_FormClosed(object sender, FormClosedEventArgs e)
-        {
-            RefreshMenus();
-        }
-
-        private void mnu_DropDownOpening(object sender, EventArgs e)
-        {
-            // The Can... properties follow the grids' selection and editing, which raise no event.
             RefreshMenus();
         }
 
@@ -221,8 +210,8 @@ namespace MSIEditor
                 if(templateForm.Success)
                 {
                     templateForm.MdiParent = this;
-                    templateForm.MenuRefreshRequested += new EventHandler(this.templateForm_MenuRefreshRequested);
-                    templateForm.FormClosed += new FormClosedEventHandler(this.templateForm_FormClosed);
+                    templateForm.MenuRefreshRequested += new EventHandler(this.menus_RefreshRequested);
+                    templateForm.FormClosed += new FormClosedEventHandler(this.menus_RefreshRequested);
                     templateForm.Show();
                 }
                 else
