@@ -92,8 +92,9 @@ namespace MSIEditor.Utility
 
         public override bool Equals(object obj)
         {
-            // Compares the raw code with obj's text; obj must not be null.
-            return rawString.Equals(obj.ToString());
+            // Compares the parsed description with obj's text, as GetHashCode hashes it; obj must
+            // not be null.
+            return ToString().Equals(obj.ToString());
         }
 
         public override int GetHashCode()

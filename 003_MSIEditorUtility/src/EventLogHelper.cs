@@ -13,7 +13,7 @@ namespace MSIEditor.Utility
         /// </summary>
         /// <param name="source"> source </param>
         /// <param name="message"> Message of the event</param>
-        /// <param name="category"> Category(Information, Error, Warning)</param>
+        /// <param name="category"> Category, an EventLogEntryType value (Error 1, Warning 2, Information 4)</param>
         /// <returns> True, if successfully logged </returns>
         public static bool LogEvent(string source, int eventId, string message, int category)
         {
@@ -22,7 +22,7 @@ namespace MSIEditor.Utility
                 if (CreateEventLog(source))
                 {
                     EventLog.WriteEntry(source, message,
-                                        EventLogEntryType.Information, eventId);
+                                        (EventLogEntryType) category, eventId);
 
                     return true;
                 }
@@ -61,9 +61,9 @@ namespace MSIEditor.Utility
             }
             catch (Exception exception)
             {
-                // This reports through the handler, which tries to log again; the outer try in the
-                // handler stops it from spreading.
-                ExceptionHandelling.HandleException(exception, SeverityType.ContinueNoMessage);
+                // DoNothing, as in LogEvent: logging this through the handler would try to create
+                // the log again, without end.
+                ExceptionHandelling.HandleException(exception, SeverityType.DoNothing);
             }
 
             return false;

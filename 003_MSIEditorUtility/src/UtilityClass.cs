@@ -24,8 +24,9 @@ namespace MSIEditor.Utility
             }
             catch (Exception e)
             {
-                // A write failure goes back through the handler, which may try this file again.
-                ExceptionHandelling.HandleException(e, SeverityType.ContinueNoMessage);
+                // DoNothing: logging a write failure through the handler would write this file
+                // again, without end.
+                ExceptionHandelling.HandleException(e, SeverityType.DoNothing);
             }
             finally
             {

@@ -70,6 +70,21 @@ namespace MSIEditor.Tests
             Assert.DoesNotContain("quiet " + mark, text);
             Assert.Contains("logged " + mark, text);
             Assert.Contains("shown " + mark, text);
+
+            // An event log or a log file that cannot be written is passed over.
+            File.Move(log, log + ".keep");
+            Directory.CreateDirectory(log);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:/dev/null/events");
+            try
+            {
+                new Exception("lost " + mark).HandleException();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+                Directory.Delete(log);
+                File.Move(log + ".keep", log);
+            }
         }
 
         [Fact]
@@ -80,8 +95,8 @@ namespace MSIEditor.Tests
             Assert.Equal("Integer, Nullable, 2", new ColumnTag("I2").ToString());
             Assert.Equal("Binary, Not Nullable, -1", new ColumnTag("v0").ToString());
             Assert.Equal("TemporaryInteger, Not Nullable, -1", new ColumnTag("jx").ToString());
-            Assert.True(new ColumnTag("s72").Equals("s72"));
-            Assert.False(new ColumnTag("s72").Equals("S72"));
+            Assert.True(new ColumnTag("s72").Equals(new ColumnTag("s72")));
+            Assert.False(new ColumnTag("s72").Equals(new ColumnTag("S72")));
         }
     }
 }
