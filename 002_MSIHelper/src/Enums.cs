@@ -4,8 +4,9 @@ using System.ComponentModel;
 namespace MSIHelper
 {
     /// <summary>
-    /// Each mode is a distinct bit, so modes can be OR-ed into a mask. For example, ERROR | WARNING
-    /// = 2 | 4 = 6.
+    /// Each mode is the bit 1 &lt;&lt; (message type &gt;&gt; 24), so modes can be OR-ed into a mask. For
+    /// example, ERROR | WARNING = 2 | 4 = 6. The log-only modes PROPERTYDUMP, VERBOSE and
+    /// EXTRADEBUG share the bits of PROGRESS, INITIALIZE and TERMINATE.
     /// </summary>
     public enum INSTALLLOGMODE
     {
@@ -14,18 +15,19 @@ namespace MSIHelper
         INSTALLLOGMODE_WARNING = 4,
         INSTALLLOGMODE_USER = 8,
         INSTALLLOGMODE_INFO = 16,
-        INSTALLLOGMODE_RESOLVESOURCE = 32,
-        INSTALLLOGMODE_OUTOFDISKSPACE = 64,
-        INSTALLLOGMODE_ACTIONSTART = 128,
-        INSTALLLOGMODE_ACTIONDATA = 256,
-        INSTALLLOGMODE_COMMONDATA = 512,
+        INSTALLLOGMODE_FILESINUSE = 32,
+        INSTALLLOGMODE_RESOLVESOURCE = 64,
+        INSTALLLOGMODE_OUTOFDISKSPACE = 128,
+        INSTALLLOGMODE_ACTIONSTART = 256,
+        INSTALLLOGMODE_ACTIONDATA = 512,
+        INSTALLLOGMODE_COMMONDATA = 2048,
         INSTALLLOGMODE_PROPERTYDUMP = 1024,
-        INSTALLLOGMODE_VERBOSE = 2048,
-        INSTALLLOGMODE_EXTRADEBUG = 4096,
-        INSTALLLOGMODE_PROGRESS = 8192,
-        INSTALLLOGMODE_INITIALIZE = 16384,
-        INSTALLLOGMODE_TERMINATE = 32768,
-        INSTALLLOGMODE_SHOWDIALOG = 65536
+        INSTALLLOGMODE_VERBOSE = 4096,
+        INSTALLLOGMODE_EXTRADEBUG = 8192,
+        INSTALLLOGMODE_PROGRESS = 1024,
+        INSTALLLOGMODE_INITIALIZE = 4096,
+        INSTALLLOGMODE_TERMINATE = 8192,
+        INSTALLLOGMODE_SHOWDIALOG = 16384
     }
 
     /// <summary>

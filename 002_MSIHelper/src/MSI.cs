@@ -436,13 +436,13 @@ namespace MSIHelper
 		internal static extern uint MsiEnableLog(int logMode, string logFile, int attributes);
 
 		[DllImport("msi.dll", CharSet = CharSet.Auto, EntryPoint = "MsiEnumComponents")]
-		internal static extern uint MsiEnumComponents(int index, out string component);
+		internal static extern uint MsiEnumComponents(int index, StringBuilder component);
 
 		[DllImport("msi.dll", CharSet = CharSet.Auto, EntryPoint = "MsiEnumProducts")]
-		internal static extern uint MsiEnumProducts(int index, out string product);
+		internal static extern uint MsiEnumProducts(int index, StringBuilder product);
 
-		[DllImport("msi.dll", CharSet = CharSet.Auto, EntryPoint = "MsiEnumRelatedProduct")]
-		internal static extern uint MsiEnumRelatedProduct(string upgradeCode, int reserved, int index, out string product);
+		[DllImport("msi.dll", CharSet = CharSet.Auto, EntryPoint = "MsiEnumRelatedProducts")]
+		internal static extern uint MsiEnumRelatedProduct(string upgradeCode, int reserved, int index, StringBuilder product);
 
 		/// <summary>
 		/// The hash structure's size field must be set before the call, and options must be 0.
@@ -492,7 +492,7 @@ namespace MSIHelper
 		internal static extern uint MsiGetFileVersion(string filePath, StringBuilder version, ref int versionLength, StringBuilder language, ref int languageLength);
 
 		[DllImport("msi.dll", CharSet = CharSet.Auto, EntryPoint = "MsiGetFileSignatureInformation")]
-		internal static extern uint MsiGetFileSignatureInformation(string signedObjectPath, uint flags, IntPtr certificateContext, out IntPtr hash, out IntPtr hashLength);
+		internal static extern uint MsiGetFileSignatureInformation(string signedObjectPath, uint flags, out IntPtr certificateContext, byte[] hash, ref uint hashLength);
 
 		/// <summary>
 		/// Same export as the IntPtr overload, for callers that hold the handle as UIntPtr.

@@ -238,16 +238,16 @@ namespace MSIHelper
 		);
 
     /// <summary>
-    /// Field order and count are the native layout: five uints, 20 bytes. The Windows Installer
-    /// hash call expects dwFileHashInfoSize to hold that size before the call.
+    /// Field order and count are the native layout: five uints, 20 bytes, the size first. The
+    /// Windows Installer hash call expects dwFileHashInfoSize to hold that size before the call.
     /// </summary>
     internal struct MSIFILEHASHINFO
     {
+        public uint dwFileHashInfoSize;
         public uint dwData1;
         public uint dwData2;
         public uint dwData3;
         public uint dwData4;
-        public uint dwFileHashInfoSize;
     }
 
     public static class MSIQuery

@@ -85,8 +85,9 @@ namespace MSIHelper
         /// </summary>
         public string GetError()
         {
-            var builder = new StringBuilder();
-            uint length = 0;
+            // The buffer has room for the column names, so the call reports the error itself.
+            var builder = new StringBuilder(256);
+            uint length = (uint) builder.Capacity;
             var res = MSI.MsiViewGetError(msiHandle.Handle, builder, ref length);
 
             var fi = res.GetType().GetField(res.ToString());
