@@ -15,8 +15,8 @@ namespace MSIEditor
         private readonly SummaryInformation information;
         private readonly string fileName;
         /// <summary>
-        /// This is set by SaveRecord and never cleared. After a failed OK that had already changed
-        /// some fields, it stays true.
+        /// This is set by SaveRecord and never cleared. A number that does not parse fails OK
+        /// before any field is changed.
         /// </summary>
         private bool isDirty;
 
@@ -109,9 +109,9 @@ namespace MSIEditor
                 else
                     dtpSaved.Value = dtpSaved.MinDate;
                 dtpSaved.Tag = information.Saved;
-                // Only -1, 0, 1 and 2 are accepted here, matching the three items. Any other value
-                // throws, and the fields after this one stay unloaded.
-                chkSecurity.SelectedIndex = information.Security;
+                // The stored values 0, 2 and 4 are the three items. A value beyond them throws,
+                // and the fields after this one stay unloaded.
+                chkSecurity.SelectedIndex = information.Security / 2;
                 chkShortFileNames.Checked = information.ShortFileNames;
                 txtSubject.Text = information.Subject;
 
@@ -128,8 +128,9 @@ namespace MSIEditor
             catch(Exception ex)
             {
                 // A failure here leaves every control after the failing one at its designer
-                // default.
+                // default, so OK is turned off and those defaults are never saved.
                 ex.HandleException( SeverityType.ContinueMessage );
+                btnOk.Enabled = false;
             }
         }
         private void btnCancel_Click(object sender, EventArgs e)
@@ -145,6 +146,12 @@ namespace MSIEditor
         {
             try
             {
+                // The numbers are parsed before any field is written, so text that is no number
+                // changes nothing.
+                int characters = Int32.Parse(txtCharacter.Text);
+                int codePage = Int32.Parse(txtCodePage.Text);
+                int pages = Int32.Parse(txtPages.Text);
+
                 //Save Application
                 if (!information.Application.Equals(txtApplication.Text.Trim()))
                 {
@@ -165,17 +172,14 @@ namespace MSIEditor
                 //Save Character
                 if (!information.Characters.ToString().Equals(txtCharacter.Text.Trim()))
                 {
-                    // Int32.Parse throws on empty or non-numeric text. The catch below then
-                    // returns false, but every field before this one has already been written to
-                    // information.
-                    information.Characters = Int32.Parse(txtCharacter.Text);
+                    information.Characters = characters;
                     isDirty = true;
                 }
 
                 //Save code page
                 if (!information.CodePage.ToString().Equals(txtCodePage.Text.Trim()))
                 {
-                    information.CodePage = Int32.Parse(txtCodePage.Text);
+                    information.CodePage = codePage;
                     isDirty = true;
                 }
 
@@ -203,7 +207,7 @@ namespace MSIEditor
                 //save number of pages
                 if (!information.Pages.ToString().Equals(txtPages.Text.Trim()))
                 {
-                    information.Pages = Int32.Parse(txtPages.Text);
+                    information.Pages = pages;
                     isDirty = true;
                 }
 
@@ -215,9 +219,9 @@ namespace MSIEditor
                 }
 
                 //save security
-                if (!information.Security.Equals(chkSecurity.SelectedIndex))
+                if (!information.Security.Equals(chkSecurity.SelectedIndex * 2))
                 {
-                    information.Security = chkSecurity.SelectedIndex;
+                    information.Security = chkSecurity.SelectedIndex * 2;
                     isDirty = true;
                 }
 
@@ -235,9 +239,9 @@ namespace MSIEditor
                     isDirty = true;
                 }
 
-                // Words is rebuilt from the three checkboxes alone. Any other bits in the stored
-                // value are cleared when it is written.
-                SOURCETYPE words = SOURCETYPE.SOURCETYPE_NONE;
+                // Words is rebuilt from the three checkboxes. Any other bits in the stored value
+                // are kept.
+                SOURCETYPE words = (SOURCETYPE) information.Words & ~(SOURCETYPE.SOURCETYPE_SHORTFILENAMES | SOURCETYPE.SOURCETYPE_ADMINIMAGE | SOURCETYPE.SOURCETYPE_COMPRESSED);
                 if (chkShortFileNames.Checked)
                     words |= SOURCETYPE.SOURCETYPE_SHORTFILENAMES;
 
@@ -255,10 +259,13 @@ namespace MSIEditor
 
                 //save template
                 string template;
-                // With no platform selected, "Intel" is assumed. For example, x64 with language
-                // 1033 gives "x64;1033", and no selection with language 1033 gives "Intel;1033".
+                // With no platform selected, the stored platform is kept, and "Intel" is assumed
+                // when none is stored. For example, x64 with language 1033 gives "x64;1033", and
+                // no selection with language 1033 and no stored template gives "Intel;1033".
                 if (cbxPlatform.SelectedIndex != -1)
                     template = cbxPlatform.SelectedItem.ToString();
+                else if (information.Template.Contains(";"))
+                    template = information.Template.Split(';')[0];
                 else
                     template = "Intel";
                 template = template + ";" + txtTemplate.Text.Trim();

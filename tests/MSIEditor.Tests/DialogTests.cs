@@ -124,6 +124,72 @@ namespace MSIEditor.Tests
             }
         }
 
+        private void SetSummary(Action<SummaryInformation> set)
+        {
+            using(var database = new Database(package, MSIDBOPEN.MSIDBOPEN_DIRECT))
+            using(var information = new SummaryInformation(database, 10))
+            {
+                set(information);
+                information.Persist();
+                database.Commit();
+            }
+        }
+
+        [Fact]
+        public void SummaryKeepsWhatItDoesNotShowAndWritesNothingFromAFailedLoadOrSave()
+        {
+            // Read-only recommended, compressed with a flag no check box shows, a platform not listed.
+            SetSummary(information => { information.Security = 2; information.Words = 10; information.Template = "Arm64;1033"; });
+            Ui.Run(ui =>
+            {
+                TemplateForm form = Open(package);
+                ui.Answer(new Action<Form>(dialog =>
+                {
+                    Assert.Equal(1, Ui.Get<ComboBox>(dialog, "chkSecurity").SelectedIndex);
+                    Ui.Click(dialog, "btnOk");
+                }), new Action<Form>(dialog =>
+                {
+                    Ui.Get<TextBox>(dialog, "txtAuthor").Text = "Someone";
+                    Ui.Get<TextBox>(dialog, "txtCharacter").Text = "x";
+                    Ui.Click(dialog, "btnOk");
+                    Ui.Click(dialog, "btnCancel");
+                }), new Action<Form>(dialog =>
+                {
+                    Assert.Equal("Tester", Ui.Get<TextBox>(dialog, "txtAuthor").Text);
+                    Ui.Get<ComboBox>(dialog, "chkSecurity").SelectedIndex = 2;
+                    Ui.Click(dialog, "btnOk");
+                }));
+                form.ShowSummary();
+                form.ShowSummary();
+                Assert.False(form.IsDirty);
+                Assert.Equal("Unable to save summary information.", ui.Messages.Last());
+                form.ShowSummary();
+                form.SaveRecord();
+                form.Close();
+            });
+            using(var database = new Database(package, MSIDBOPEN.MSIDBOPEN_READONLY))
+            using(var information = new SummaryInformation(database, 0))
+            {
+                Assert.Equal(4, information.Security);
+                Assert.Equal(10, information.Words);
+                Assert.Equal("Arm64;1033", information.Template);
+                Assert.Equal("Tester", information.Author);
+            }
+
+            // A template the dialog cannot read shows the error and leaves only Cancel.
+            SetSummary(information => information.Template = "Intel");
+            Ui.Run(ui =>
+            {
+                ui.Answer(new Action<Form>(dialog =>
+                {
+                    Assert.False(Ui.Get<Button>(dialog, "btnOk").Enabled);
+                    Ui.Click(dialog, "btnCancel");
+                }));
+                Open(package).ShowSummary();
+                Assert.Single(ui.Messages);
+            });
+        }
+
         [Fact]
         public void DialogPreviewListsTheDialogsAndShowsAndHidesThem()
         {

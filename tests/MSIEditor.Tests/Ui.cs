@@ -60,7 +60,11 @@ namespace MSIEditor.Tests
 
         private void Tick()
         {
-            foreach(Form form in Application.OpenForms.Cast<Form>().ToList())
+            List<Form> forms = Application.OpenForms.Cast<Form>().ToList();
+            // Message boxes go first: the window beneath one may not have finished loading.
+            if(forms.Any(f => f.Visible && f.GetType().Name == "MessageBoxForm"))
+                forms = forms.Where(f => f.GetType().Name == "MessageBoxForm").ToList();
+            foreach(Form form in forms)
             {
                 if(!form.Visible || !form.Modal || seen.Contains(form))
                     continue;
