@@ -198,15 +198,8 @@ namespace MSIEditor
             // one.
             if(!((bool) e.Node.Tag))
             {
-                if(tvwList.SelectedNode != null)
-                {
-                    if(preview == null)
-                    {
-                        preview = templateForm.Database.EnableUIPreview();
-                    }
-                    preview.PreviewDialog(tvwList.SelectedNode.Text);
-                    tvwList.SelectedNode.Tag = true;
-                }
+                // Shows it as the Show button does, so only this node is marked as shown.
+                OpenDialog();
             }
             else
             {
@@ -218,6 +211,7 @@ namespace MSIEditor
                     tvwList.SelectedNode.Tag = false;
                 }
             }
+            RefreasButtons();
         }
 
         private void tvwList_AfterSelect(object sender, TreeViewEventArgs e)
@@ -239,8 +233,11 @@ namespace MSIEditor
             // A failed icon load is only logged, so the dialog list still fills.
             try
             {
-                Bitmap bm = (Bitmap) imageList1.Images[0];
-                this.Icon = System.Drawing.Icon.FromHandle(bm.GetHicon());
+                // The image list hands out a copy, which is released once the icon is made.
+                using(Bitmap bm = (Bitmap) imageList1.Images[0])
+                {
+                    this.Icon = System.Drawing.Icon.FromHandle(bm.GetHicon());
+                }
             }
             catch(Exception exception)
             {

@@ -138,6 +138,7 @@ namespace MSIEditor
                 {
                     this.lbxTables.Items.Add(record.GetString(1));
                     record.ClearData();
+                    record.Dispose();
                     record = view.Fetch();
                 }
             }

@@ -253,14 +253,13 @@ namespace MSIEditor
        
          private void grdNavigate_SelectionChanged(object sender, EventArgs e)
         {
-            // The table loaded is the one under the mouse pointer, not the selected cell. Nowhere
-            // and the header row (index -1) are ignored.
-            DataGridView.HitTestInfo hittest = grdNavigate.HitTest(this.PointToClient(Control.MousePosition).X, this.PointToClient(Control.MousePosition).Y);
+            // The table loaded is the selected one, which edits and exports also name, whether it
+            // was chosen with the mouse or the keyboard. A row still being added has no name yet.
             string tableName;
             
-            if(hittest != DataGridView.HitTestInfo.Nowhere && hittest.RowIndex >= 0)
+            if(grdNavigate.SelectedCells.Count > 0 && grdNavigate.SelectedCells[0].Value != null)
             {
-                tableName = grdNavigate[hittest.ColumnIndex, hittest.RowIndex].Value.ToString();
+                tableName = grdNavigate.SelectedCells[0].Value.ToString();
                 FillTableDetails(tableName);
             }
         }
@@ -294,6 +293,8 @@ namespace MSIEditor
             string tableName = grdNavigate.SelectedCells[0].Value.ToString();
             string validationKey = string.Empty;
             string columns = string.Empty; 
+            // The values that the ? markers in validationKey stand for, in order.
+            System.Collections.Generic.List<string> keyValues = new System.Collections.Generic.List<string>();
 
             // Builds a WHERE clause from every other tagged column's current value to find the
             // row, leaving out the edited column because its cell already holds the new value.
@@ -308,13 +309,15 @@ namespace MSIEditor
                     {
                         if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.TemporaryString)
                         {
-                            // String values are single-quoted and integers go in bare. Column
-                            // names are quoted with backticks.
-                            validationKey += "`" + grdDetails.Columns[i].HeaderText + "` = '" + dataGridViewRow.Cells[i].Value + "' AND "; 
+                            // Values go in as ? markers, as text that an integer column reads as its
+                            // number. Column names are quoted with backticks.
+                            validationKey += "`" + grdDetails.Columns[i].HeaderText + "` = ? AND "; 
+                            keyValues.Add(Convert.ToString(dataGridViewRow.Cells[i].Value));
                         }
                         else if(columnTag.Type == Utility.MSIColumnType.Integer || columnTag.Type == Utility.MSIColumnType.TemporaryInteger)
                         {
-                            validationKey += "`" + grdDetails.Columns[i].HeaderText + "` = " + dataGridViewRow.Cells[i].Value + " AND "; 
+                            validationKey += "`" + grdDetails.Columns[i].HeaderText + "` = ? AND "; 
+                            keyValues.Add(Convert.ToString(dataGridViewRow.Cells[i].Value));
                         }
                     }
                     if(string.IsNullOrEmpty(columns))
@@ -327,8 +330,8 @@ namespace MSIEditor
                     }
                 }
             }
-            // For example "`A` = 'x' AND `B` = 3 AND " trims to "`A` = 'x' AND `B` = 3 AND", and
-            // removing the four characters of " AND" leaves "`A` = 'x' AND `B` = 3".
+            // For example "`A` = ? AND `B` = ? AND " trims to "`A` = ? AND `B` = ? AND", and
+            // removing the four characters of " AND" leaves "`A` = ? AND `B` = ?".
             validationKey = validationKey.Trim();
 
             if(!string.IsNullOrEmpty(validationKey))
@@ -344,11 +347,13 @@ namespace MSIEditor
                 {
                     if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.TemporaryString)
                     {
-                        validationKey = "`" + grdDetails.Columns[e.ColumnIndex].HeaderText + "` = '" + dataGridViewRow.Cells[e.ColumnIndex].Tag + "'";
+                        validationKey = "`" + grdDetails.Columns[e.ColumnIndex].HeaderText + "` = ?";
+                        keyValues.Add(Convert.ToString(dataGridViewRow.Cells[e.ColumnIndex].Tag));
                     }
                     else if(columnTag.Type == Utility.MSIColumnType.Integer || columnTag.Type == Utility.MSIColumnType.TemporaryInteger)
                     {
-                        validationKey = "`" + grdDetails.Columns[e.ColumnIndex].HeaderText + "` = " + dataGridViewRow.Cells[e.ColumnIndex].Tag + "";
+                        validationKey = "`" + grdDetails.Columns[e.ColumnIndex].HeaderText + "` = ?";
+                        keyValues.Add(Convert.ToString(dataGridViewRow.Cells[e.ColumnIndex].Tag));
                     }          
                 }
                 else
@@ -361,10 +366,15 @@ namespace MSIEditor
 
             MSIHelper.View view = null;
             MSIHelper.Record record = null;
+            MSIHelper.Record keyRecord = new MSIHelper.Record(keyValues.Count);
             try
             {
+                for(int i = 0; i < keyValues.Count; i++)
+                {
+                    keyRecord.SetString(i + 1, keyValues[i]);
+                }
                 view = database.OpenView(query);
-                view.Execute();
+                view.Execute(keyRecord);
                 record = view.Fetch();
                 
                 if(record != null && record.FieldCount > 0)
@@ -395,6 +405,7 @@ namespace MSIEditor
             }
             finally
             {
+                keyRecord.Dispose();
                 if(record != null)
                 {
                     record.ClearData();
@@ -487,9 +498,9 @@ namespace MSIEditor
                 DialogResult result = MessageBox.Show("Do you want to save record?", Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if(result == DialogResult.Yes)
                 {
+                    // A save that fails leaves the window dirty, and it stays open.
                     SaveRecord();
-                    isDirty = false;
-                    returnValue = true;
+                    returnValue = !isDirty;
                 }
                 else if(result == DialogResult.No)
                 {
@@ -507,10 +518,16 @@ namespace MSIEditor
                     returnValue = false;
                 }
             }
-            // The database is disposed only when closing goes ahead. A cancelled close keeps it
-            // open for further use.
+            // The database and the summary information are disposed only when closing goes ahead.
+            // A cancelled close keeps them open for further use.
             if(returnValue && database != null)
             {
+                // The table list may still move its selection as the window goes.
+                grdNavigate.SelectionChanged -= grdNavigate_SelectionChanged;
+                if(information != null)
+                {
+                    information.Dispose();
+                }
                 database.Dispose();
             }
             // Raised whether or not the close goes ahead, so menu state is refreshed either way.
@@ -531,6 +548,7 @@ namespace MSIEditor
                     information = null;
                 }
                 database.Commit();
+                isDirty = false;
                 MessageBox.Show("Information saved successfully.", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             catch(Exception e)
@@ -538,7 +556,6 @@ namespace MSIEditor
                 Utility.ExceptionHandelling.HandleException(e, Utility.SeverityType.ContinueNoMessage);
                 MessageBox.Show(e.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-            isDirty = false;
             OnMenuRefreshRequested();
         }
 		
@@ -555,12 +572,13 @@ namespace MSIEditor
                 view = database.OpenView(query);
                 view.Execute();
                 record = view.Fetch();
-                // Each record is cleared before the next Fetch. Fetch returns null after the last
+                // Each record is cleared and released before the next Fetch. Fetch returns null after the last
                 // row, which ends the loop.
                 while(record != null)
                 {
                     grdNavigate.Rows.Add(record.GetString(1));
                     record.ClearData();
+                    record.Dispose();
                     record = view.Fetch();
                 }
                 return true;
@@ -606,6 +624,7 @@ namespace MSIEditor
                 {
                     grdNavigate.Rows.Add(record.GetString(1));
                     record.ClearData();
+                    record.Dispose();
                     record = view.Fetch();
                 }
             }
@@ -686,6 +705,7 @@ namespace MSIEditor
                     grdDetails.Columns.Add(k, k);
                     columnNames += ", `" + k + "`"; 
                     record.ClearData();
+                    record.Dispose();
                     record = view.Fetch();
                     columns++;
                 }
@@ -858,7 +878,16 @@ namespace MSIEditor
             }
             else if(grdDetails.SelectedCells.Count > 0)
             {
-                Clipboard.SetText(grdDetails.SelectedCells[0].Value.ToString());
+                // SetText takes no empty text, so an empty cell empties the clipboard.
+                string text = Convert.ToString(grdDetails.SelectedCells[0].Value);
+                if(text.Length > 0)
+                {
+                    Clipboard.SetText(text);
+                }
+                else
+                {
+                    Clipboard.Clear();
+                }
             }
             else if(grdNavigate.SelectedCells.Count > 0)
             {
@@ -887,10 +916,18 @@ namespace MSIEditor
             if(grdDetails.EditingControl != null && grdDetails.EditingControl as DataGridViewTextBoxEditingControl != null)
             {
                 // The selected text is removed with Cut and the earlier clipboard text is then put
-                // back, so the removed text does not stay on the clipboard.
+                // back, or the clipboard emptied if it held none, so the removed text does not stay
+                // on the clipboard.
                 string clipBoardText = Clipboard.GetText();
                 (grdDetails.EditingControl as DataGridViewTextBoxEditingControl).Cut();
-                Clipboard.SetText(clipBoardText); 
+                if(clipBoardText.Length > 0)
+                {
+                    Clipboard.SetText(clipBoardText);
+                }
+                else
+                {
+                    Clipboard.Clear();
+                }
             }
         }
 
@@ -988,6 +1025,7 @@ namespace MSIEditor
                 isDirty = true;
                 OnMenuRefreshRequested(); 
             }
+            summaryForm.Dispose();
         }
         
         public void ShowDialogForm()

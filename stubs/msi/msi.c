@@ -158,7 +158,19 @@ unsigned MsiDatabaseCommit(uintptr_t handle)
 {
     GError *error = NULL;
     LibmsiDatabase *db = get_db(handle);
-    return db ? result(libmsi_database_commit(db, &error), &error) : ERROR_INVALID_HANDLE;
+    char *path, *outpath;
+    unsigned code;
+    if (!db)
+        return ERROR_INVALID_HANDLE;
+    code = result(libmsi_database_commit(db, &error), &error);
+    /* libmsi writes a transacted database to outpath and moves it over path, and a move that
+       fails is only a warning there: the file left at outpath tells of it. */
+    g_object_get(db, "path", &path, "outpath", &outpath, NULL);
+    if (code == ERROR_SUCCESS && strcmp(path, outpath) && g_file_test(outpath, G_FILE_TEST_EXISTS))
+        code = ERROR_FUNCTION_FAILED;
+    g_free(path);
+    g_free(outpath);
+    return code;
 }
 
 unsigned MsiDatabaseExport(uintptr_t handle, const char *table, const char *folder, const char *file)

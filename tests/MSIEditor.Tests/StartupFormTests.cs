@@ -57,6 +57,7 @@ namespace MSIEditor.Tests
         public void EditMenuCopiesTheSelectedCellOfTheActiveWindow()
         {
             string package = Packages.Standard(Packages.NewFolder());
+            string empty = Packages.Build(Path.GetDirectoryName(package), "empty.msi", "Empty\nKey\tNote\ns10\tS10\nEmpty\tKey\nk\t");
             Ui.Run(ui =>
             {
                 var main = new StartupForm();
@@ -73,6 +74,20 @@ namespace MSIEditor.Tests
                 Ui.Click(main, "mnuClose");
                 Assert.Empty(main.MdiChildren);
                 Assert.False(Ui.Get<ToolStripMenuItem>(main, "mnuEdit").Enabled);
+
+                // An empty cell copies as no text, and deleting text puts no text on the clipboard.
+                details = Ui.Get<DataGridView>(OpenChild(ui, main, empty), "grdDetails");
+                details.CurrentCell = details[1, 0];
+                Ui.Get<ToolStripMenuItem>(main, "mnuEdit").ShowDropDown();
+                Ui.Click(main, "mnuCopy");
+                Assert.False(Clipboard.ContainsText());
+                details.CurrentCell = details[0, 0];
+                details.BeginEdit(true);
+                Ui.Get<ToolStripMenuItem>(main, "mnuEdit").ShowDropDown();
+                Ui.Click(main, "mnuDelete");
+                Assert.Equal("", details.EditingControl.Text);
+                Assert.False(Clipboard.ContainsText());
+                details.CancelEdit();
             });
         }
 

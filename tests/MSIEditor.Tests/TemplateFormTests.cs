@@ -87,6 +87,10 @@ namespace MSIEditor.Tests
                 ClickTable(form, "Binary");
                 Assert.Equal(new object[] { "Logo", "[Binary data]" }, details.Rows[0].Cells.Cast<DataGridViewCell>().Select(c => c.Value));
                 Assert.Equal(new byte[] { 1, 2, 3, 4 }, details.Rows[0].Cells[1].Tag);
+
+                // A table chosen with the keyboard is shown, wherever the mouse is.
+                Tables(form).CurrentCell = Tables(form)[0, 0];
+                Assert.Equal(new[] { "Property", "Value" }, details.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
             });
         }
 
@@ -97,14 +101,16 @@ namespace MSIEditor.Tests
             {
                 TemplateForm form = Open(package);
                 ClickTable(form, "Number");
-                EditCell(form, 2, 1, "deux");
+                EditCell(form, 2, 1, "d'eux");
+                // The row is found by its other values, one of them with an apostrophe.
+                EditCell(form, 1, 1, "8");
                 Assert.True(form.IsDirty);
                 Assert.Equal("one", ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Id` = 'first'"));
 
                 form.SaveRecord();
                 Assert.Equal("Information saved successfully.", ui.Messages[0]);
                 Assert.False(form.IsDirty);
-                Assert.Equal("deux", ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Id` = 'second'"));
+                Assert.Equal("d'eux", ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Count` = 8"));
                 Assert.Equal("one", ReadFile(package, "SELECT `Note` FROM `Number` WHERE `Id` = 'first'"));
 
                 // A new key value moves the row, which keeps its other values.
@@ -187,6 +193,16 @@ namespace MSIEditor.Tests
                 TemplateForm form = Open(package);
                 ui.Answer(DialogResult.Yes);
                 form.DeleteTable();
+
+                // A save that fails keeps the window open with its changes.
+                File.Move(package, package + ".keep");
+                Directory.CreateDirectory(package);
+                ui.Answer(DialogResult.Yes);
+                form.Close();
+                Assert.True(form.Visible);
+                Assert.True(form.IsDirty);
+                Directory.Delete(package);
+                File.Move(package + ".keep", package);
 
                 ui.Answer(DialogResult.Cancel);
                 form.Close();
