@@ -307,15 +307,11 @@ namespace MSIEditor
                 {
                     if(e.ColumnIndex != i)
                     {
-                        if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.TemporaryString)
+                        if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.TemporaryString
+                        || columnTag.Type == Utility.MSIColumnType.Integer || columnTag.Type == Utility.MSIColumnType.TemporaryInteger)
                         {
                             // Values go in as ? markers, as text that an integer column reads as its
                             // number. Column names are quoted with backticks.
-                            validationKey += "`" + grdDetails.Columns[i].HeaderText + "` = ? AND "; 
-                            keyValues.Add(Convert.ToString(dataGridViewRow.Cells[i].Value));
-                        }
-                        else if(columnTag.Type == Utility.MSIColumnType.Integer || columnTag.Type == Utility.MSIColumnType.TemporaryInteger)
-                        {
                             validationKey += "`" + grdDetails.Columns[i].HeaderText + "` = ? AND "; 
                             keyValues.Add(Convert.ToString(dataGridViewRow.Cells[i].Value));
                         }
@@ -345,12 +341,8 @@ namespace MSIEditor
                 Utility.ColumnTag columnTag = grdDetails.Columns[e.ColumnIndex].Tag as Utility.ColumnTag;
                 if(columnTag != null)
                 {
-                    if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.TemporaryString)
-                    {
-                        validationKey = "`" + grdDetails.Columns[e.ColumnIndex].HeaderText + "` = ?";
-                        keyValues.Add(Convert.ToString(dataGridViewRow.Cells[e.ColumnIndex].Tag));
-                    }
-                    else if(columnTag.Type == Utility.MSIColumnType.Integer || columnTag.Type == Utility.MSIColumnType.TemporaryInteger)
+                    if(columnTag.Type == Utility.MSIColumnType.String || columnTag.Type == Utility.MSIColumnType.TemporaryString
+                    || columnTag.Type == Utility.MSIColumnType.Integer || columnTag.Type == Utility.MSIColumnType.TemporaryInteger)
                     {
                         validationKey = "`" + grdDetails.Columns[e.ColumnIndex].HeaderText + "` = ?";
                         keyValues.Add(Convert.ToString(dataGridViewRow.Cells[e.ColumnIndex].Tag));
