@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -39,15 +38,11 @@ namespace MSIEditor.Tests
         private static string[] TableNames(TemplateForm form) => Tables(form).Rows.Cast<DataGridViewRow>().Select(r => (string) r.Cells[0].Value).ToArray();
 
         /// <summary>
-        /// Clicks a table in the list: the window loads the one under the mouse pointer.
+        /// Selects a table in the list, which the window then shows.
         /// </summary>
         private static void ClickTable(TemplateForm form, string table)
         {
-            DataGridView grid = Tables(form);
-            int row = System.Array.IndexOf(TableNames(form), table);
-            Rectangle cell = grid.GetCellDisplayRectangle(0, row, false);
-            Cursor.Position = grid.PointToScreen(new Point(cell.X + 5, cell.Y + 5));
-            grid.CurrentCell = grid[0, row];
+            Tables(form).CurrentCell = Tables(form)[0, System.Array.IndexOf(TableNames(form), table)];
         }
 
         private static void EditCell(TemplateForm form, int column, int row, string text)
