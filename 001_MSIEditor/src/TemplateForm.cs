@@ -870,16 +870,7 @@ namespace MSIEditor
             }
             else if(grdDetails.SelectedCells.Count > 0)
             {
-                // SetText takes no empty text, so an empty cell empties the clipboard.
-                string text = Convert.ToString(grdDetails.SelectedCells[0].Value);
-                if(text.Length > 0)
-                {
-                    Clipboard.SetText(text);
-                }
-                else
-                {
-                    Clipboard.Clear();
-                }
+                SetClipboardText(Convert.ToString(grdDetails.SelectedCells[0].Value));
             }
             else if(grdNavigate.SelectedCells.Count > 0)
             {
@@ -912,14 +903,22 @@ namespace MSIEditor
                 // on the clipboard.
                 string clipBoardText = Clipboard.GetText();
                 (grdDetails.EditingControl as DataGridViewTextBoxEditingControl).Cut();
-                if(clipBoardText.Length > 0)
-                {
-                    Clipboard.SetText(clipBoardText);
-                }
-                else
-                {
-                    Clipboard.Clear();
-                }
+                SetClipboardText(clipBoardText);
+            }
+        }
+
+        /// <summary>
+        /// SetText takes no empty text, so empty text empties the clipboard.
+        /// </summary>
+        private static void SetClipboardText(string text)
+        {
+            if(text.Length > 0)
+            {
+                Clipboard.SetText(text);
+            }
+            else
+            {
+                Clipboard.Clear();
             }
         }
 
