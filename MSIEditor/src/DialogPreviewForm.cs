@@ -96,7 +96,7 @@ namespace MSIEditor
             Record record = null;
             try
             {
-                string sql = string.Format("SELECT {0} FROM {1}", "Dialog", table);
+                string sql = string.Format(MSIQuery.GET_COLUMNS_FROM_TABLE, "Dialog", table);
                 view = templateForm.Database.OpenView(sql);
                 view.Execute();
                 record = view.Fetch();

@@ -128,8 +128,7 @@ namespace MSIEditor
             Record record = null;
             try
             {
-                string query = "SELECT Name FROM _Tables";
-                view = templateForm.Database.OpenView(query);
+                view = templateForm.Database.OpenView(MSIQuery.GET_TABLES);
                 view.Execute();
                 record = view.Fetch();
 

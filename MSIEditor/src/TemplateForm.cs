@@ -354,7 +354,7 @@ namespace MSIEditor
                 }   
             }
 
-            string query = string.Format("SELECT {0} FROM {1}", columns, tableName) + " WHERE " + validationKey; 
+            string query = string.Format(MSIHelper.MSIQuery.GET_COLUMNS_FROM_TABLE, columns, tableName) + " WHERE " + validationKey; 
 
             MSIHelper.View view = null;
             MSIHelper.Record record = null;
@@ -560,8 +560,7 @@ namespace MSIEditor
                 // The database is opened transacted, so table edits, drops and imports stay
                 // pending until Commit in SaveRecord.
                 database = new MSIHelper.Database(fileName, MSIHelper.MSIDBOPEN.MSIDBOPEN_TRANSACT);
-                string query = "SELECT Name FROM _Tables";
-                view = database.OpenView(query);
+                view = database.OpenView(MSIHelper.MSIQuery.GET_TABLES);
                 view.Execute();
                 record = view.Fetch();
                 // Each record is cleared and released before the next Fetch. Fetch returns null after the last
@@ -608,8 +607,7 @@ namespace MSIEditor
             MSIHelper.Record record = null;
             try
             {
-                string query = "SELECT Name FROM _Tables";
-                view = database.OpenView(query);
+                view = database.OpenView(MSIHelper.MSIQuery.GET_TABLES);
                 view.Execute();
                 record = view.Fetch();
                 while(record != null)
@@ -684,7 +682,7 @@ namespace MSIEditor
             
             try
             {
-                string query = string.Format("SELECT `Name`, `Table` FROM _Columns WHERE `Table` = '{0}'", table);
+                string query = string.Format(MSIHelper.MSIQuery.GET_COLUMNS, table);
                 int columns = 0;
                 
                 view = database.OpenView(query);
@@ -707,7 +705,7 @@ namespace MSIEditor
                 // columnNames starts with ", ", so trimming commas leaves a leading space, for
                 // example ", `A`, `B`" becomes " `A`, `B`". The SELECT keeps the _Columns order,
                 // so record field i + 1 matches grid column i.
-                query = string.Format("SELECT {0} FROM {1}", columnNames.Trim(','), table);
+                query = string.Format(MSIHelper.MSIQuery.GET_COLUMNS_FROM_TABLE, columnNames.Trim(','), table);
                 view = database.OpenView(query);
                 view.Execute();
                 record = view.Fetch();
@@ -960,7 +958,7 @@ namespace MSIEditor
             if(MessageBox.Show("Are you sure you want to delete table '" + tableName + "'.", Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
             {
                 // The table name is quoted with backticks in the query.
-                string query = string.Format("DROP Table `{0}`", tableName);
+                string query = string.Format(MSIHelper.MSIQuery.DELETE_TABLE, tableName);
                 MSIHelper.View view = null;
                 try
                 {
