@@ -56,7 +56,7 @@ namespace MSIEditor
         /// Each node's Tag holds a bool telling whether its dialog is being previewed, and the two
         /// buttons mirror it. With no selection the buttons keep their last state.
         /// </summary>
-        private void RefreasButtons()
+        private void RefreshButtons()
         {
             if(tvwList.SelectedNode != null)
             {
@@ -106,12 +106,12 @@ namespace MSIEditor
                     // A failing row is reported and skipped, and the remaining rows still load.
                     try
                     {
-                        Record nameRecord = view[MSICOLINFO.MSICOLINFO_TYPES];
-                        string colName = nameRecord.GetString(1);
-                        nameRecord.ClearData();
-                        nameRecord.Dispose();
+                        Record typeRecord = view[MSICOLINFO.MSICOLINFO_TYPES];
+                        string columnType = typeRecord.GetString(1);
+                        typeRecord.ClearData();
+                        typeRecord.Dispose();
 
-                        Utility.ColumnTag tag = new ColumnTag(colName);
+                        ColumnTag tag = new ColumnTag(columnType);
                         string data = string.Empty;
                         if(tag.Type == MSIColumnType.String || tag.Type == MSIColumnType.TemporaryString)
                         {
@@ -169,7 +169,7 @@ namespace MSIEditor
         private void btnView_Click(object sender, EventArgs e)
         {
             OpenDialog();
-            RefreasButtons();
+            RefreshButtons();
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
@@ -188,7 +188,7 @@ namespace MSIEditor
                 {
                     tvwList.Nodes[i].Tag = false;
                 }
-                RefreasButtons();
+                RefreshButtons();
             }
         }
 
@@ -211,12 +211,12 @@ namespace MSIEditor
                     tvwList.SelectedNode.Tag = false;
                 }
             }
-            RefreasButtons();
+            RefreshButtons();
         }
 
         private void tvwList_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            RefreasButtons();
+            RefreshButtons();
         }
 
         private void tvwList_BeforeSelect(object sender, TreeViewCancelEventArgs e)
@@ -225,7 +225,7 @@ namespace MSIEditor
 
         private void tvwList_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            RefreasButtons();
+            RefreshButtons();
         }
 
         private void DialogPreviewForm_Load(object sender, EventArgs e)

@@ -47,15 +47,15 @@ namespace MSIEditor
         private TextBox txtRevision;
         private Label lblRevision;
         private DateTimePicker dtpPrinted;
-        private ComboBox chkSecurity;
+        private ComboBox cbxSecurity;
         private Label lblSecurity;
         private DateTimePicker dtpSaved;
         private Label lblSaved;
         private CheckBox chkShortFileNames;
         private TextBox txtSubject;
         private Label lblSubject;
-        private TextBox txtTemplate;
-        private Label lblTemplate;
+        private TextBox txtLanguage;
+        private Label lblPlatform;
         private Button btnOk;
         private Button btnCancel;
         private Label lblLanguage;
@@ -111,7 +111,7 @@ namespace MSIEditor
                 dtpSaved.Tag = information.Saved;
                 // The stored values 0, 2 and 4 are the three items. A value beyond them throws,
                 // and the fields after this one stay unloaded.
-                chkSecurity.SelectedIndex = information.Security / 2;
+                cbxSecurity.SelectedIndex = information.Security / 2;
                 chkShortFileNames.Checked = information.ShortFileNames;
                 txtSubject.Text = information.Subject;
 
@@ -121,7 +121,7 @@ namespace MSIEditor
                 {
                     // If the platform is not one of the list items, the selection stays unchanged.
                     cbxPlatform.SelectedItem = information.Template.Split(';')[0];
-                    txtTemplate.Text = information.Template.Split(';')[1];
+                    txtLanguage.Text = information.Template.Split(';')[1];
                 }
                 txtTitle.Text = information.Title;
             }
@@ -219,9 +219,9 @@ namespace MSIEditor
                 }
 
                 //save security
-                if (!information.Security.Equals(chkSecurity.SelectedIndex * 2))
+                if (!information.Security.Equals(cbxSecurity.SelectedIndex * 2))
                 {
-                    information.Security = chkSecurity.SelectedIndex * 2;
+                    information.Security = cbxSecurity.SelectedIndex * 2;
                     isDirty = true;
                 }
 
@@ -268,7 +268,7 @@ namespace MSIEditor
                     template = information.Template.Split(';')[0];
                 else
                     template = "Intel";
-                template = template + ";" + txtTemplate.Text.Trim();
+                template = template + ";" + txtLanguage.Text.Trim();
                 if (!information.Template.Equals(template.Trim()))
                 {
                     information.Template = template.Trim();
@@ -380,15 +380,15 @@ namespace MSIEditor
             this.txtRevision = new TextBox();
             this.lblRevision = new Label();
             this.dtpPrinted = new DateTimePicker();
-            this.chkSecurity = new ComboBox();
+            this.cbxSecurity = new ComboBox();
             this.lblSecurity = new Label();
             this.dtpSaved = new DateTimePicker();
             this.lblSaved = new Label();
             this.chkShortFileNames = new CheckBox();
             this.txtSubject = new TextBox();
             this.lblSubject = new Label();
-            this.txtTemplate = new TextBox();
-            this.lblTemplate = new Label();
+            this.txtLanguage = new TextBox();
+            this.lblPlatform = new Label();
             this.btnOk = new Button();
             this.btnCancel = new Button();
             this.lblLanguage = new Label();
@@ -615,17 +615,17 @@ namespace MSIEditor
             this.dtpPrinted.Size = new Size(215, 20);
             this.dtpPrinted.TabIndex = 21;
             // 
-            // chkSecurity
+            // cbxSecurity
             // 
-            this.chkSecurity.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.chkSecurity.Items.AddRange(new object[] {
+            this.cbxSecurity.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cbxSecurity.Items.AddRange(new object[] {
                 "No Restriction",
                 "Read-only recommended",
                 "Read-only enforced"});
-            this.chkSecurity.Location = new Point(376, 138);
-            this.chkSecurity.Name = "chkSecurity";
-            this.chkSecurity.Size = new Size(215, 21);
-            this.chkSecurity.TabIndex = 28;
+            this.cbxSecurity.Location = new Point(376, 138);
+            this.cbxSecurity.Name = "cbxSecurity";
+            this.cbxSecurity.Size = new Size(215, 21);
+            this.cbxSecurity.TabIndex = 28;
             // 
             // lblSecurity
             // 
@@ -680,21 +680,21 @@ namespace MSIEditor
             this.lblSubject.TabIndex = 30;
             this.lblSubject.Text = "Subject";
             // 
-            // txtTemplate
+            // txtLanguage
             // 
-            this.txtTemplate.Location = new Point(528, 213);
-            this.txtTemplate.Name = "txtTemplate";
-            this.txtTemplate.Size = new Size(63, 20);
-            this.txtTemplate.TabIndex = 35;
+            this.txtLanguage.Location = new Point(528, 213);
+            this.txtLanguage.Name = "txtLanguage";
+            this.txtLanguage.Size = new Size(63, 20);
+            this.txtLanguage.TabIndex = 35;
             // 
-            // lblTemplate
+            // lblPlatform
             // 
-            this.lblTemplate.AutoSize = true;
-            this.lblTemplate.Location = new Point(318, 216);
-            this.lblTemplate.Name = "lblTemplate";
-            this.lblTemplate.Size = new Size(45, 13);
-            this.lblTemplate.TabIndex = 32;
-            this.lblTemplate.Text = "Platform";
+            this.lblPlatform.AutoSize = true;
+            this.lblPlatform.Location = new Point(318, 216);
+            this.lblPlatform.Name = "lblPlatform";
+            this.lblPlatform.Size = new Size(45, 13);
+            this.lblPlatform.TabIndex = 32;
+            this.lblPlatform.Text = "Platform";
             // 
             // btnOk
             // 
@@ -759,14 +759,14 @@ namespace MSIEditor
             this.Controls.Add(this.lblLanguage);
             this.Controls.Add(this.btnCancel);
             this.Controls.Add(this.btnOk);
-            this.Controls.Add(this.txtTemplate);
-            this.Controls.Add(this.lblTemplate);
+            this.Controls.Add(this.txtLanguage);
+            this.Controls.Add(this.lblPlatform);
             this.Controls.Add(this.txtSubject);
             this.Controls.Add(this.lblSubject);
             this.Controls.Add(this.chkShortFileNames);
             this.Controls.Add(this.dtpSaved);
             this.Controls.Add(this.lblSaved);
-            this.Controls.Add(this.chkSecurity);
+            this.Controls.Add(this.cbxSecurity);
             this.Controls.Add(this.lblSecurity);
             this.Controls.Add(this.dtpPrinted);
             this.Controls.Add(this.txtRevision);

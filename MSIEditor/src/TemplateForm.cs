@@ -691,9 +691,9 @@ namespace MSIEditor
                 string columnNames = string.Empty;
                 while(record != null)
                 {
-                    string k = record.GetString(1);
-                    grdDetails.Columns.Add(k, k);
-                    columnNames += ", `" + k + "`"; 
+                    string columnName = record.GetString(1);
+                    grdDetails.Columns.Add(columnName, columnName);
+                    columnNames += ", `" + columnName + "`"; 
                     record.ClearData();
                     record.Dispose();
                     record = view.Fetch();

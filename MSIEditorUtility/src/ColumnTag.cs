@@ -24,7 +24,7 @@ namespace MSIEditor.Utility
         public ColumnTag(string rawString)
         {
             this.rawString = rawString;
-            FiilData();
+            FillData();
         }
 
         public MSIColumnType Type
@@ -45,7 +45,7 @@ namespace MSIEditor.Utility
             set { sizeInBits = value; }
         }
 
-        private void FiilData()
+        private void FillData()
         {
             // Letters are compared ignoring case, since case carries nullability instead. A letter
             // outside this set leaves Type at its default, String.

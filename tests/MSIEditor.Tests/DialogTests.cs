@@ -99,7 +99,7 @@ namespace MSIEditor.Tests
                     Assert.Equal("Demo package", Ui.Get<TextBox>(dialog, "txtSubject").Text);
                     Assert.Equal("Tester", Ui.Get<TextBox>(dialog, "txtAuthor").Text);
                     Assert.Equal("Intel", Ui.Get<ComboBox>(dialog, "cbxPlatform").SelectedItem);
-                    Assert.Equal("1033", Ui.Get<TextBox>(dialog, "txtTemplate").Text);
+                    Assert.Equal("1033", Ui.Get<TextBox>(dialog, "txtLanguage").Text);
                     Assert.Equal("{11111111-2222-3333-4444-555555555555}", Ui.Get<TextBox>(dialog, "txtRevision").Text);
                     Ui.Get<TextBox>(dialog, "txtTitle").Text = "New title";
                     Ui.Get<ComboBox>(dialog, "cbxPlatform").SelectedItem = "x64";
@@ -145,7 +145,7 @@ namespace MSIEditor.Tests
                 TemplateForm form = Open(package);
                 ui.Answer(new Action<Form>(dialog =>
                 {
-                    Assert.Equal(1, Ui.Get<ComboBox>(dialog, "chkSecurity").SelectedIndex);
+                    Assert.Equal(1, Ui.Get<ComboBox>(dialog, "cbxSecurity").SelectedIndex);
                     Ui.Click(dialog, "btnOk");
                 }), new Action<Form>(dialog =>
                 {
@@ -156,7 +156,7 @@ namespace MSIEditor.Tests
                 }), new Action<Form>(dialog =>
                 {
                     Assert.Equal("Tester", Ui.Get<TextBox>(dialog, "txtAuthor").Text);
-                    Ui.Get<ComboBox>(dialog, "chkSecurity").SelectedIndex = 2;
+                    Ui.Get<ComboBox>(dialog, "cbxSecurity").SelectedIndex = 2;
                     Ui.Click(dialog, "btnOk");
                 }));
                 form.ShowSummary();
