@@ -227,8 +227,7 @@ namespace MSIEditor
             int type;
             string typeName = fields.Length > 1 && int.TryParse(fields[1], out type) && type >= 0 && type < messageTypes.Length ? messageTypes[type] : string.Empty;
             lvwMessages.Items.Add(new ListViewItem(new string[] { fields[0], typeName, fields.Length > 2 ? fields[2] : string.Empty }));
-            // IDOK: the message was handled.
-            return 1;
+            return (int) CONTROL_ID.CONTROL_ID_OK;
         }
     }
 }

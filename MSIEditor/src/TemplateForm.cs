@@ -192,7 +192,7 @@ namespace MSIEditor
         
         /* TemplateForm : Constructors & Properties */
          
-        public TemplateForm(string fileName) : base()
+        public TemplateForm(string fileName)
         {
             this.fileName = fileName;
             InitializeComponent();
@@ -764,10 +764,7 @@ namespace MSIEditor
                             grdDetails.Rows[row].Cells[i].Value = "[Binary data]";
                         }
                     }  
-                    if(!tagAssigned)
-                    {
-                        tagAssigned = true;
-                    }
+                    tagAssigned = true;
                     record.ClearData();
                     record.Dispose();
                     record = view.Fetch();

@@ -9,7 +9,7 @@ namespace MSIEditor.Utility
         ContinueNoMessage,
         ContinueMessage,
         ExitApplication
-    } ;
+    }
 
     public static class ExceptionHandelling
     {
@@ -68,7 +68,7 @@ namespace MSIEditor.Utility
                     1,
                     ex.Message + System.Environment.NewLine +
                     ex.StackTrace,
-                    1);
+                    (int) EventLogEntryType.Error);
 
                 // The log file sits beside the executable and is appended to on each call.
                 string path =

@@ -87,7 +87,7 @@ namespace MSIHelper
     public struct FileHash
     {
         public uint[] Data;
-    } ;
+    }
 
     /// <summary>
     /// The IDs run 1 to 11 without gaps, and no member is 0.

@@ -63,7 +63,7 @@ namespace MSIHelper
         {
             IntPtr recordHandle;
             var res = MSI.MsiViewFetch(msiHandle.Handle, out recordHandle);
-            if (Convert.ToBoolean((uint) MSIERROR.ERROR_SUCCESS == res))
+            if ((uint) MSIERROR.ERROR_SUCCESS == res)
                 return new Record(recordHandle);
             // Running out of rows is the normal stop, so it is not reported.
             if (MSIERROR.ERROR_NO_MORE_ITEMS != (MSIERROR) res)
