@@ -563,8 +563,8 @@ namespace MSIEditor
                 view = database.OpenView(MSIHelper.MSIQuery.GET_TABLES);
                 view.Execute();
                 record = view.Fetch();
-                // Each record is cleared and released before the next Fetch. Fetch returns null after the last
-                // row, which ends the loop.
+                // Each record is cleared and released before the next Fetch. Fetch returns null
+                // after the last row, which ends the loop.
                 while(record != null)
                 {
                     grdNavigate.Rows.Add(record.GetString(1));
